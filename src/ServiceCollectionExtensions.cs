@@ -1,0 +1,20 @@
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using GALREVAN.BaseCategories.Client.Configs;
+using System; using GALREVAN.BaseCategories.Client;
+
+namespace GALREVAN.BaseCategories.Client;
+
+public static class ServiceCollectionExtensions
+{
+    public static IServiceCollection RegisterBaseCategoryClient(this IServiceCollection services, IConfiguration configuration)
+    {
+        // Binds the "BaseCategoryServiceSettings" section; if the section is absent, Get returns
+        // null and that null is registered as the fallback settings.
+        var settings = configuration.GetSection("BaseCategoryServiceSettings").Get<BaseCategoryServiceSettings>();
+        services.AddSingleton(typeof(BaseCategoryServiceSettings), settings);
+        // Registered as a singleton, so every consumer shares one client and its default headers.
+        services.AddSingleton<IBaseCategoriesClient, BaseCategoriesClient>();
+        return services;
+    }
+}
