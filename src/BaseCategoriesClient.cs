@@ -36,9 +36,7 @@ public class BaseCategoriesClient : BaseServiceClient, IBaseCategoriesClient
     {
         BuildHttpClient(applicationId);
         var url = this.BuildUrl(applicationId, $"{this.baseUrl}/{type}");
-        // The query model travels as raw JSON in the query string without URL encoding, so
-        // characters such as & or # in its values change the request.
-        url += $"?filter={JsonConvert.SerializeObject(queryModel)}";
+        url += $"?filter={Uri.EscapeDataString(JsonConvert.SerializeObject(queryModel))}";
         var response = await this.Client.GetAsync(url);
         // The body is deserialized whatever the status code, so an error response yields whatever
         // the error JSON maps to, or null on an empty body.
