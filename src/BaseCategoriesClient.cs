@@ -131,7 +131,7 @@ public class BaseCategoriesClient : BaseServiceClient, IBaseCategoriesClient
     /// </summary>
     protected virtual void BuildHttpClient(Guid applicationId)
     {
-        BaseCategoryServiceSettings settings = this.GetCategoriesettings(applicationId);
+        BaseCategoryServiceSettings settings = this.GetCategorySettings(applicationId);
 
         // Remove before Add because DefaultRequestHeaders.Add appends rather than replaces, and a
         // second value would otherwise be sent.
@@ -146,11 +146,11 @@ public class BaseCategoriesClient : BaseServiceClient, IBaseCategoriesClient
 
     protected virtual string BuildUrl(Guid applicationId, string url)
     {
-        var baseSettings = this.GetCategoriesettings(applicationId);
+        var baseSettings = this.GetCategorySettings(applicationId);
         return baseSettings.ServiceBaseUrl + url;
     }
 
-    protected virtual BaseCategoryServiceSettings GetCategoriesettings(Guid applicationId)
+    protected virtual BaseCategoryServiceSettings GetCategorySettings(Guid applicationId)
     {
         // Looks up a configuration entry keyed by the application id in its string form, for
         // example "3f2b...-..." as produced by Guid.ToString().
