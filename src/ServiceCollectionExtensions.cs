@@ -1,7 +1,6 @@
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using GALREVAN.BaseCategories.Client.Configs;
-using System; using GALREVAN.BaseCategories.Client;
 
 namespace GALREVAN.BaseCategories.Client;
 
